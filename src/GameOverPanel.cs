@@ -15,7 +15,7 @@ public class GameOverPanel : MonoBehaviour
 	{
 		ScoreLabel.text = GameObject.Find("Game Manager").GetComponent<GameManager>().Score.ToString();
 		
-		int totalGames = PlayerPrefs.GetInt("TotalGames");
+		float totalGames = PlayerPrefs.GetFloat("TotalGames");
 		int totalScore = PlayerPrefs.GetInt("TotalScore");
 		
 		AverageScoreLabel.text = (totalScore / totalGames).ToString();

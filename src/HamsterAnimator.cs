@@ -30,6 +30,8 @@ public class HamsterAnimator : MonoBehaviour
 
 		playerController = GameObject.Find("Player").GetComponent<PlayerController>();
 		gameManager = GameObject.Find("Game Manager").GetComponent<GameManager>();
+
+		SpawnModel();
 	}
 
 	void Update()

@@ -66,7 +66,7 @@ public class UIManager : MonoBehaviour
 		playerController = GameObject.Find("Player").GetComponent<PlayerController>();
 		universalAudio = GameObject.Find("Universal Audio").GetComponent<UniversalAudio>();
 		
-		if (PlayerPrefs.GetInt("TiltControls") == 1)
+		if (PlayerPrefs.GetInt("ControlMethod") == 1)
 			HideControls();
 
 		// First game after install, or after a controls change in Options, shows instructions

@@ -15,7 +15,7 @@ public class UnityAdManager : MonoBehaviour
             Destroy(gameObject); //Destroys duplicate adManagers
 
         // The second argument turns test mode off.
-        Advertisement.Initialize(Advertisement.gameId, false);
+        Advertisement.Initialize(GameID, false);
 
         DontDestroyOnLoad(this); // Creating only one ad manager no matter how many scenes are loaded
     }

@@ -20,7 +20,7 @@ public class UnlockManager : MonoBehaviour
 	void Start ()
 	{
 		if (Application.loadedLevelName == "Customise Model Colour") {
-			currentSelectedColour = PlayerPrefs.GetInt("Hamster Ball Colour");
+			currentSelectedColour = PlayerPrefs.GetInt("Model Colour");
 			mainMenuManager = GetComponent<MainMenuManager>();
 			mainMenuManager.UpdateTotalGems();
 		}
@@ -76,8 +76,6 @@ public class UnlockManager : MonoBehaviour
 		bool isModelUnlocked = IsColourUnlocked(desiredColour);
 		
 		if (isModelUnlocked) {
-			// Selecting saves to "Model Colour", while Start reads "Hamster Ball Colour", so the
-			// two keys differ.
 			PlayerPrefs.SetInt("Model Colour", desiredColour);
 			mainMenuManager.GoToScene("Main Menu");
 		} else {

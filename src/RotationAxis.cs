@@ -1,0 +1,1 @@
+public enum RotationAxis { X, Y, Z };

@@ -36,7 +36,8 @@ bool steering = false, jumped = false, panelShown = false;
 void Touch(float x, string what)
 {
     Host.Touches.Add(new Touch { position = new Vector2(x, Screen.height / 2f), phase = TouchPhase.Began });
-    Console.WriteLine("> touch: " + what);
+    if (what != null)
+        Console.WriteLine("> touch: " + what);
 }
 
 while (loaded == "Game Scene")
@@ -80,10 +81,7 @@ while (loaded == "Game Scene")
     else if (steering || (time > steerAfter && gameManager.CountDown == 0 && zInChunk > 7 && zInChunk < 10
                           && (gamesOver == 0 || gameManager.DistanceTravelled > PlayerPrefs.GetFloat("BestDistance") + 50)))
     {
-        if (!steering)
-            Touch(Screen.width - 10, "right quarter, held: steer off the edge");
-        else
-            Host.Touches.Add(new Touch { position = new Vector2(Screen.width - 10, Screen.height / 2f) });
+        Touch(Screen.width - 10, steering ? null : "right quarter, held: steer off the edge");
         steering = true;
     }
 

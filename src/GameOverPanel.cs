@@ -28,6 +28,8 @@ public class GameOverPanel : MonoBehaviour
 	
 	void ShowInterstitial()
 	{
+		if (GameObject.Find("Unity Ad Manager") != null)
+			GameObject.Find("Unity Ad Manager").GetComponent<UnityAdManager>().ShowAd();
 	}
 	
 	private void RequestNewInterstitial()

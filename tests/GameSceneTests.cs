@@ -210,16 +210,29 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void The_game_over_panel_reads_the_saved_games_as_the_float_that_is_saved()
+    public void The_game_over_panel_reads_the_saved_games_as_the_float_that_is_saved_and_shows_the_interstitial_after_half_a_second()
     {
         LoadGame();
         gm.GameOver();
-        var panel = Make<GameOverPanel>("Panel");
-        panel.ScoreLabel = Make<Text>("Score");
-        panel.BestScoreLabel = Make<Text>("Best");
-        panel.AverageScoreLabel = Make<Text>("Average");
-        Run(0.02f);
+        GameOverPanel panel = null;
+        void StartPanel()
+        {
+            panel = Make<GameOverPanel>("Panel");
+            panel.ScoreLabel = Make<Text>("Score");
+            panel.BestScoreLabel = Make<Text>("Best");
+            panel.AverageScoreLabel = Make<Text>("Average");
+            Run(0.02f);
+        }
+        StartPanel();
         Assert.Equal("0", panel.AverageScoreLabel.text);
+        Run(0.44f);
+        Assert.Equal(0, Advertisement.shown);
+        Run(0.1f);
+        Assert.Equal(1, Advertisement.shown);
+        PlayerPrefs.SetInt("NoAds", 1);
+        StartPanel();
+        Run(1);
+        Assert.Equal(1, Advertisement.shown);
     }
 
     [Fact]

@@ -214,17 +214,16 @@ public class GameSceneTests : Play
     {
         LoadGame();
         gm.GameOver();
-        GameOverPanel panel = null;
-        void StartPanel()
+        GameOverPanel StartPanel()
         {
-            panel = Make<GameOverPanel>("Panel");
+            var panel = Make<GameOverPanel>("Panel");
             panel.ScoreLabel = Make<Text>("Score");
             panel.BestScoreLabel = Make<Text>("Best");
             panel.AverageScoreLabel = Make<Text>("Average");
             Run(0.02f);
+            return panel;
         }
-        StartPanel();
-        Assert.Equal("0", panel.AverageScoreLabel.text);
+        Assert.Equal("0", StartPanel().AverageScoreLabel.text);
         Run(0.44f);
         Assert.Equal(0, Advertisement.shown);
         Run(0.1f);

@@ -66,7 +66,6 @@ public class Chunk : MonoBehaviour
 
     private GameObject SpawnNextChunk(bool left)
     {
-        left = true;
         if (spawned)
             return null;
 

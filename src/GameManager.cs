@@ -170,8 +170,10 @@ public class GameManager : MonoBehaviour
 
 		GameObject newChunk = LastChunk.NextChunk();
 
-		if (newChunk != null)
-			LastChunk = newChunk.GetComponent<Chunk>();
+		if (newChunk == null)
+			return;
+
+		LastChunk = newChunk.GetComponent<Chunk>();
 
 		Vector3 chunkPos = newChunk.transform.position;
 

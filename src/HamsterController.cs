@@ -94,7 +94,7 @@ public class HamsterController : MonoBehaviour
 		if (transform.position.y < -10)
 		{
 			Die();
-
+			return;
 		}
 
 		CheckGrounded();

@@ -33,7 +33,7 @@ public class LerpTextSize : MonoBehaviour
 	{
 		while (endTextSize - myText.fontSize > 10)
 		{
-			myText.fontSize = (int)Mathf.Lerp(myText.fontSize, endTextSize, Time.deltaTime * Speed);
+			myText.fontSize = Mathf.CeilToInt(Mathf.Lerp(myText.fontSize, endTextSize, Time.deltaTime * Speed));
 			yield return null;
 		}
 		StartCoroutine("LerpTextIn");

@@ -84,9 +84,8 @@ public class MusicManager : MonoBehaviour
 	
 	public void FadeUp ()
 	{
-		// StopCoroutine with a new enumerator does not stop the running instance, so fades can
-		// overlap.
-		StopCoroutine(DoFadeUp());
+		// Stops any fade still running, up or down, so fades never overlap.
+		StopAllCoroutines();
 		StartCoroutine(DoFadeUp());
 	}
 	
@@ -106,7 +105,7 @@ public class MusicManager : MonoBehaviour
 	
 	public void FadeDown ()
 	{
-		StopCoroutine(DoFadeDown());
+		StopAllCoroutines();
 		StartCoroutine(DoFadeDown());
 	}
 	

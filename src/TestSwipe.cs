@@ -28,8 +28,8 @@ public class TestSwipe : MonoBehaviour
 			for (int i = 0; i < Input.touches.Length; i++) {
 				if (Input.touches[i].phase != TouchPhase.Moved) { continue; }
 
-				// Ignores touches with less than 1 pixel of horizontal movement this frame.
-				if (Input.touches[i].deltaPosition.x > -1f && Input.touches[i].deltaPosition.x < 1f) {
+				// Ignores touches with less than 1 pixel of movement on both axes this frame.
+				if (Input.touches[i].deltaPosition.x > -1f && Input.touches[i].deltaPosition.x < 1f && Input.touches[i].deltaPosition.y > -1f && Input.touches[i].deltaPosition.y < 1f) {
 				    continue;
 				}
 

@@ -10,9 +10,12 @@ public class UnityAdManager : MonoBehaviour
 
     void Awake()
     {
-        // Another object named "Unity Ad Manager" means this one is a duplicate.
-        if (GameObject.Find("Unity Ad Manager") != null && GameObject.Find("Unity Ad Manager") != gameObject)
+        // Another ad manager already kept from an earlier scene means this one is a duplicate.
+        if (FindObjectsOfType<UnityAdManager>().Length > 1)
+        {
             Destroy(gameObject); //Destroys duplicate adManagers
+            return;
+        }
 
         // The second argument turns test mode off.
         Advertisement.Initialize(GameID, false);

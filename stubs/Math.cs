@@ -135,6 +135,7 @@ namespace UnityEngine
     {
         public const float Deg2Rad = (float)(Math.PI / 180), Rad2Deg = (float)(180 / Math.PI);
         public static float Clamp01(float v) => Clamp(v, 0, 1);
+        public static int CeilToInt(float v) => (int)Math.Ceiling(v);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Abs(float v) => Math.Abs(v);

@@ -23,6 +23,10 @@ public class GameSceneTests : Play
         Assert.Same(first.gameObject, gm.SafeChunk);
         Run(0.12f);
         Assert.Equal(5, Object.FindObjectsOfType<Chunk>().Length);
+        // A last chunk that has spawned already gives no next one, and the manager skips it.
+        Get<Chunk>(gm, "LastChunk").NextChunk();
+        gm.NextChunk();
+        Assert.Equal(6, Object.FindObjectsOfType<Chunk>().Length);
         player.transform.position = new Vector3(0, 1, 600);
         Run(0.04f);
         Assert.Equal(new[] { first }, Object.FindObjectsOfType<Chunk>());

@@ -97,6 +97,11 @@ public class ScriptTests : Play
         Assert.Equal("HELLO", text.text);
         Assert.InRange(largest, 62, 72);
         Assert.InRange(text.fontSize, 36, 46);
+        // At 200 frames a second the steps near the top are under a point; it still grows and shrinks back.
+        grow.SetText("AGAIN");
+        for (int i = 0; i < 400; i++)
+            Host.Frame(0.005f);
+        Assert.InRange(text.fontSize, 36, 46);
     }
 
     [Fact]

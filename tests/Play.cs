@@ -22,10 +22,10 @@ public abstract class Play
         UnityEngine.Random.InitState(1);
     }
 
-    protected static void Run(float seconds)
+    protected static void Run(float seconds, float step = 0.02f)
     {
-        for (int i = 0; i < Math.Round(seconds / 0.02f); i++)
-            Host.Frame(0.02f);
+        for (int i = 0; i < Math.Round(seconds / step); i++)
+            Host.Frame(step);
     }
 
     protected void LoadGame()

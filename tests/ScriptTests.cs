@@ -99,8 +99,7 @@ public class ScriptTests : Play
         Assert.InRange(text.fontSize, 36, 46);
         // At 200 frames a second the steps near the top are under a point; it still grows and shrinks back.
         grow.SetText("AGAIN");
-        for (int i = 0; i < 400; i++)
-            Host.Frame(0.005f);
+        Run(2, 0.005f);
         Assert.InRange(text.fontSize, 36, 46);
     }
 

@@ -114,7 +114,7 @@ public class HamsterController : MonoBehaviour
 
 		float vert = transform.position.y - previousY;
 
-		float scoreModifier = 1f;
+		float boostSpeedEffect = 1f;
 
 		float currSpeedTemp = currentSpeed;
 
@@ -131,11 +131,11 @@ public class HamsterController : MonoBehaviour
 			else
 			{
 				gameManager.ScoreModifier = 2;
-				scoreModifier = 1.25f;
+				boostSpeedEffect = 1.25f;
 			}
 		}
 
-		currSpeedTemp *= scoreModifier;
+		currSpeedTemp *= boostSpeedEffect;
 
 		if (Grounded)
 		{

@@ -16,7 +16,7 @@ public class LerpTextSize : MonoBehaviour
 		myText = GetComponent<Text>();
 		startTextSize = myText.fontSize;
 		// Target size is the start size times Magnification, truncated: 36 at 2.0 gives 72.
-		endTextSize = (int)((float)startTextSize * Magnification);
+		endTextSize = (int)(startTextSize * Magnification);
 	}
 		
 	public void SetText(string text)

@@ -108,12 +108,12 @@ public class MainMenuManager : MonoBehaviour
 		
 		// Prefab names are one-based: index 0 loads "Ship1".
 		GameObject modelPrefab = Resources.Load("Player Models/Ship" + (currentSelectedModel + 1).ToString()) as GameObject;
-		GameObject model = Instantiate(modelPrefab, modelContainer) as GameObject;
+		GameObject model = Instantiate(modelPrefab, modelContainer);
 		model.transform.localPosition = new Vector3(0,0,-0.25f);
 		
 		
 		// Removes trail components from every object in the scene, not only the preview ship.
-		XftWeapon.XWeaponTrail[] weapons = FindObjectsOfType<XftWeapon.XWeaponTrail>() as XftWeapon.XWeaponTrail[];
+		XftWeapon.XWeaponTrail[] weapons = FindObjectsOfType<XftWeapon.XWeaponTrail>();
 		for (int i = 0; i < weapons.Length; i++)
 		{
 			Destroy(weapons[i]);

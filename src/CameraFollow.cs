@@ -24,10 +24,6 @@ public class CameraFollow : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        float sensitivity = 6.0f;
-        float deadzone = 0.5f;
-        float rotationClamp = 180.0f;
-
         Vector3 target = Player.position + Offset;
 
         transform.position = new Vector3(transform.position.x,

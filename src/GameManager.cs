@@ -196,7 +196,7 @@ public class GameManager : MonoBehaviour
 						chunkPos = new Vector3(chunkPos.x + 0.634f, chunkPos.y, chunkPos.z);
 					}
 
-					GameObject goal = Instantiate(goalPrefab, chunkPos, Quaternion.identity);
+					Instantiate(goalPrefab, chunkPos, Quaternion.identity);
 					spawnedGoal = true;
 				}
 

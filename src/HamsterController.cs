@@ -112,8 +112,6 @@ public class HamsterController : MonoBehaviour
 		}
 
 
-		float vert = transform.position.y - previousY;
-
 		float boostSpeedEffect = 1f;
 
 		float currSpeedTemp = currentSpeed;

@@ -24,7 +24,7 @@ public class PickupSpawner : MonoBehaviour
 		if (prefab != null)
 		{
 			Vector3 pos = new Vector3(transform.position.x, transform.position.y + 1, transform.position.z);
-			GameObject pickup = Instantiate(prefab, pos, Quaternion.identity, transform.parent);
+			Instantiate(prefab, pos, Quaternion.identity, transform.parent);
 		}
 	}
 }

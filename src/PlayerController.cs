@@ -236,7 +236,6 @@ public class PlayerController : MonoBehaviour
 
 
 		float boostSpeedEffect = 1f;
-		float rampCompensate = currentSpeed;
 
 
 		if (Boosted) {

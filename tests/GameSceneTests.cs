@@ -8,11 +8,11 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>J1 to J15: the Game Scene as the example builds it.</summary>
+/// <summary>The Game Scene as the example builds it.</summary>
 public class GameSceneTests : Play
 {
     [Fact]
-    public void J1_chunk_triggers_save_the_safe_spot_and_extend_the_track_and_far_chunks_go()
+    public void Chunk_triggers_save_the_safe_spot_and_extend_the_track_and_far_chunks_go()
     {
         LoadGame();
         Chunk first = Object.FindObjectOfType<Chunk>();
@@ -33,7 +33,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J2_the_ball_speeds_up_steers_by_touch_zone_and_jumps_from_the_ground()
+    public void The_ball_speeds_up_steers_by_touch_zone_and_jumps_from_the_ground()
     {
         LoadGame();
         Backdate(player, "lastSpeedIncrease", 1);
@@ -83,7 +83,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J3_a_gem_is_collected_once_and_adds_to_the_score_label()
+    public void A_gem_is_collected_once_and_adds_to_the_score_label()
     {
         LoadGame();
         Hold();
@@ -156,7 +156,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J4_distance_is_the_furthest_z_reached_and_is_frozen_in_the_countdown()
+    public void Distance_is_the_furthest_z_reached_and_is_frozen_in_the_countdown()
     {
         LoadGame();
         Run(1);
@@ -173,7 +173,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J5_the_nose_hitting_a_wall_crashes_and_game_over_saves_and_shows_the_totals()
+    public void The_nose_hitting_a_wall_crashes_and_game_over_saves_and_shows_the_totals()
     {
         LoadGame();
         Run(1);
@@ -258,7 +258,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J6_the_first_chunk_past_the_best_distance_carries_the_marker_which_shows_NEW_RECORD()
+    public void The_first_chunk_past_the_best_distance_carries_the_marker_which_shows_NEW_RECORD()
     {
         PlayerPrefs.SetFloat("BestDistance", 30);
         LoadGame();
@@ -275,7 +275,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J7_escape_pauses_and_resume_counts_down_before_play_goes_on()
+    public void Escape_pauses_and_resume_counts_down_before_play_goes_on()
     {
         LoadGame();
         Run(1);
@@ -301,7 +301,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J8_continue_after_a_finished_ad_resumes_from_the_safe_spot_and_takes_back_the_totals()
+    public void Continue_after_a_finished_ad_resumes_from_the_safe_spot_and_takes_back_the_totals()
     {
         LoadGame();
         Run(1);
@@ -323,7 +323,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J9_retry_banks_the_gems_and_reloads_once_and_escape_while_dead_quits_to_the_main_menu()
+    public void Retry_banks_the_gems_and_reloads_once_and_escape_while_dead_quits_to_the_main_menu()
     {
         LoadGame();
         int loads = 0;
@@ -346,7 +346,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J10_the_first_game_shows_the_touch_panel_a_newer_message_restarts_the_timer_and_ToggleUI_hides()
+    public void The_first_game_shows_the_touch_panel_a_newer_message_restarts_the_timer_and_ToggleUI_hides()
     {
         LoadGame();
         Assert.NotNull(GameObject.Find("Panel Controls"));
@@ -377,7 +377,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J11_the_camera_follows_fades_in_and_sees_through_a_wall_in_the_way()
+    public void The_camera_follows_fades_in_and_sees_through_a_wall_in_the_way()
     {
         LoadGame();
         Hold();
@@ -437,7 +437,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J12_chunks_ease_to_a_new_colour_every_ten_seconds_keeping_alpha_and_the_model_takes_the_saved_colour()
+    public void Chunks_ease_to_a_new_colour_every_ten_seconds_keeping_alpha_and_the_model_takes_the_saved_colour()
     {
         PlayerPrefs.SetInt("Model Colour", 2);
         LoadGame();
@@ -482,7 +482,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J13_the_saved_model_is_spawned_as_a_ship_and_the_hamster_gets_its_hammy_and_keeps_its_rotation()
+    public void The_saved_model_is_spawned_as_a_ship_and_the_hamster_gets_its_hammy_and_keeps_its_rotation()
     {
         PlayerPrefs.SetInt("PlayerModel", 2);
         LoadGame();
@@ -498,7 +498,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J14_one_music_manager_plays_a_new_game_tune_when_one_ends_and_effects_follow_the_mute()
+    public void One_music_manager_plays_a_new_game_tune_when_one_ends_and_effects_follow_the_mute()
     {
         LoadGame();
         var music = Find<AudioSource>("Music Manager");
@@ -544,7 +544,7 @@ public class GameSceneTests : Play
     }
 
     [Fact]
-    public void J15_a_saved_low_quality_turns_the_costly_effects_off()
+    public void A_saved_low_quality_turns_the_costly_effects_off()
     {
         PlayerPrefs.SetInt("CustomQuality", 1);
         PlayerPrefs.SetInt("QualityLevel", 1);

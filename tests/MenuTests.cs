@@ -7,7 +7,7 @@ using XftWeapon;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>J16 to J23: the splash, the menus, the store, the ads and the reset.</summary>
+/// <summary>The splash, the menus, the store, the ads and the reset.</summary>
 public class MenuTests : Play
 {
     static SplashScreenScript Splash()
@@ -18,7 +18,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J16_the_splash_goes_to_input_choice_first_then_to_an_ad_scene_or_with_NoAds_to_the_main_menu()
+    public void The_splash_goes_to_input_choice_first_then_to_an_ad_scene_or_with_NoAds_to_the_main_menu()
     {
         Splash();
         Run(5.9f);
@@ -50,7 +50,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J17_picking_touch_or_tilt_saves_it_and_goes_to_the_main_menu()
+    public void Picking_touch_or_tilt_saves_it_and_goes_to_the_main_menu()
     {
         LoadMenu("Pick Input Method");
         var options = Make<OptionsManager>("Picker");
@@ -81,7 +81,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J18_the_main_menu_shows_the_saved_model_and_select_starts_the_game_with_the_shown_one()
+    public void The_main_menu_shows_the_saved_model_and_select_starts_the_game_with_the_shown_one()
     {
         PlayerPrefs.SetInt("ModelUnlocked1", 1);
         PlayerPrefs.SetInt("MuteAudio", 1);
@@ -151,7 +151,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J19_the_colour_screen_opens_at_the_saved_colour_unlocks_it_for_100_gems_then_selects_it()
+    public void The_colour_screen_opens_at_the_saved_colour_unlocks_it_for_100_gems_then_selects_it()
     {
         PlayerPrefs.SetInt("Model Colour", 2);
         PlayerPrefs.SetInt("Gems", 150);
@@ -205,7 +205,7 @@ public class MenuTests : Play
         o.labelQuality.text, o.labelControls.text, o.labelSensitivity.text, o.labelFullScreen.text };
 
     [Fact]
-    public void J20_options_show_each_setting_and_toggle_it_and_escape_goes_back()
+    public void Options_show_each_setting_and_toggle_it_and_escape_goes_back()
     {
         OptionsManager o = Options();
         Assert.Equal(new[] { "ON", "ON", "ON", "ULTRA", "TOUCH", "MEDIUM", "TRUE" }, Labels(o));
@@ -237,7 +237,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J21_the_store_connects_an_unpaid_purchase_removes_no_ads_and_a_tests_own_purchase_does()
+    public void The_store_connects_an_unpaid_purchase_removes_no_ads_and_a_tests_own_purchase_does()
     {
         var store = Make<StoreManager>("Store Manager");
         store.PurchaseSKUs = new[] { "eh_noads", "spinners_credits5" };
@@ -280,7 +280,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J22_one_ad_manager_survives_loads_and_only_a_finished_rewarded_ad_rewards()
+    public void One_ad_manager_survives_loads_and_only_a_finished_rewarded_ad_rewards()
     {
         var ads = Make<UnityAdManager>("Unity Ad Manager");
         Application.LoadLevel("Other");
@@ -301,7 +301,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J23_reset_wipes_saved_data_and_loads_the_splash_and_clear_wipes_it()
+    public void Reset_wipes_saved_data_and_loads_the_splash_and_clear_wipes_it()
     {
         PlayerPrefs.SetInt("Gems", 5);
         Make<ResetPlayerPrefs>();

@@ -5,12 +5,12 @@ using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J24 to J28: the test screens, the hamster-ball player, UI and scene effects, the wheel
+/// <summary>The test screens, the hamster-ball player, UI and scene effects, the wheel
 /// and the material factory.</summary>
 public class ScriptTests : Play
 {
     [Fact]
-    public void J24_swipes_and_the_tilt_quadrant_are_labelled()
+    public void Swipes_and_the_tilt_quadrant_are_labelled()
     {
         var swipe = Make<TestSwipe>();
         swipe.LabelInterpretation = Make<Text>("Swipe");
@@ -30,7 +30,7 @@ public class ScriptTests : Play
     }
 
     [Fact]
-    public void J25_the_hamster_rolls_forward_changes_speed_by_key_dies_below_minus_ten_and_continues()
+    public void The_hamster_rolls_forward_changes_speed_by_key_dies_below_minus_ten_and_continues()
     {
         LoadGame();
         Hold();
@@ -71,7 +71,7 @@ public class ScriptTests : Play
     }
 
     [Fact]
-    public void J26_a_panel_slides_in_from_its_offset_and_text_grows_then_shrinks()
+    public void A_panel_slides_in_from_its_offset_and_text_grows_then_shrinks()
     {
         var panel = Make<RectTransform>("Panel");
         panel.position = new Vector3(100, 100, 0);
@@ -157,7 +157,7 @@ public class ScriptTests : Play
     }
 
     [Fact]
-    public void J27_up_spins_the_wheel_and_the_clamped_spin_ratio_goes_to_the_motion_shader()
+    public void Up_spins_the_wheel_and_the_clamped_spin_ratio_goes_to_the_motion_shader()
     {
         var wheel = Make<Rigidbody>("Wheel");
         var renderer = wheel.gameObject.AddComponent<Renderer>();
@@ -174,7 +174,7 @@ public class ScriptTests : Play
     }
 
     [Fact]
-    public void J28_the_factory_keeps_one_material_per_shader_and_dispose_destroys_them()
+    public void The_factory_keeps_one_material_per_shader_and_dispose_destroys_them()
     {
         Shader.Known.Add("Hidden/Post FX/Blur");
         var factory = new MaterialFactory();

@@ -24,7 +24,7 @@ public class GameSceneTests : Play
         Run(0.12f);
         Assert.Equal(5, Object.FindObjectsOfType<Chunk>().Length);
         // A last chunk that has spawned already gives no next one, and the manager skips it.
-        Get<Chunk>(gm, "LastChunk").NextChunk();
+        gm.Get<Chunk>("LastChunk").NextChunk();
         gm.NextChunk();
         Assert.Equal(6, Object.FindObjectsOfType<Chunk>().Length);
         player.transform.position = new Vector3(0, 1, 600);
@@ -56,9 +56,9 @@ public class GameSceneTests : Play
         Host.Touches.Clear();
         Assert.True(body.velocity.y > 10);
         var sounds = player.GetComponent<AudioSource>().oneShots;
-        Assert.Contains(Get<AudioClip>(player, "audioJump"), sounds);
+        Assert.Contains(player.Get<AudioClip>("audioJump"), sounds);
         Run(3.5f);
-        Assert.Contains(Get<AudioClip>(player, "audioLand"), sounds);
+        Assert.Contains(player.Get<AudioClip>("audioLand"), sounds);
     }
 
     [Fact]
@@ -128,12 +128,12 @@ public class GameSceneTests : Play
     {
         LoadGame();
         Hold();
-        var profile = Get<PostProcessingProfile>(gm, "postProcessingProfile");
+        var profile = gm.Get<PostProcessingProfile>("postProcessingProfile");
         gm.PickupItem(PickupType.Boost);
         Run(0.04f);
         Assert.Equal(0.75f, profile.motionBlur.settings.frameBlending);
         Assert.NotNull(GameObject.Find("Speed Particle"));
-        Assert.Equal(Get<float>(player, "currentSpeed") * 1.25f, player.PlayerRigidBody.velocity.z, 4);
+        Assert.Equal(player.Get<float>("currentSpeed") * 1.25f, player.PlayerRigidBody.velocity.z, 4);
         gm.PickupItem(PickupType.Gem);
         Assert.Equal(2, gm.Score);
         Backdate(player, "lastBoost", 6);
@@ -184,7 +184,7 @@ public class GameSceneTests : Play
         Assert.True(player.Dead);
         Assert.Null(GameObject.Find("Model"));
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
-        Assert.Contains(Get<AudioClip>(player, "audioExplode"), player.GetComponent<AudioSource>().oneShots);
+        Assert.Contains(player.Get<AudioClip>("audioExplode"), player.GetComponent<AudioSource>().oneShots);
         Assert.True(ui.GameOverPanel.activeSelf);
         float best = PlayerPrefs.GetFloat("BestDistance");
         Assert.True(best > 1);
@@ -416,14 +416,14 @@ public class GameSceneTests : Play
         Host.Axes["Mouse X"] = 1;
         Run(0.02f);
         Host.Axes.Clear();
-        Vector3 offset = Get<Vector3>(orbit, "offset");
+        Vector3 offset = orbit.Get<Vector3>("offset");
         Assert.Equal(5f, Mathf.Atan2(-offset.x, -offset.z) * Mathf.Rad2Deg, 3);
         Assert.False(Cursor.visible);
         Assert.True(orbit.transform.position.z < player.transform.position.z + offset.z - 7);
         Run(1.6f);
         Assert.Equal(player.transform.position.z + offset.z, orbit.transform.position.z, 3);
         orbit.Reset();
-        Assert.Equal(new Vector3(0, 2, -5), Get<Vector3>(orbit, "offset"));
+        Assert.Equal(new Vector3(0, 2, -5), orbit.Get<Vector3>("offset"));
     }
 
     [Fact]
@@ -549,7 +549,7 @@ public class GameSceneTests : Play
         PlayerPrefs.SetInt("CustomQuality", 1);
         PlayerPrefs.SetInt("QualityLevel", 1);
         LoadGame();
-        var p = Get<PostProcessingProfile>(gm, "postProcessingProfile");
+        var p = gm.Get<PostProcessingProfile>("postProcessingProfile");
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.False(p.motionBlur.enabled || p.ambientOcclusion.enabled || p.depthOfField.enabled || p.antialiasing.enabled || p.colorGrading.enabled);
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -54,14 +53,6 @@ public abstract class Play
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
     protected static string Label(string name) => Find<TextMeshProUGUI>(name).text;
     protected static T Make<T>(string name = "Test") where T : Component => new GameObject(name).AddComponent<T>();
-
-    protected static T Get<T>(object target, string field)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
-                return (T)f.GetValue(target);
-        throw new MissingFieldException(field);
-    }
 
     /// <summary>Moves a wall-clock timestamp back, instead of waiting for it.</summary>
     protected static void Backdate(object target, string field, double seconds) => target.Set(field, DateTime.Now.AddSeconds(-seconds));
